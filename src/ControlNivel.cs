@@ -5,7 +5,7 @@ using UnityEngine;
 /// left-to-right order and shifted by one whenever the player passes the second or third tile. It
 /// also respawns two enemy slots three seconds after they are flagged.
 /// </summary>
-public class ControlNivel1 : MonoBehaviour {
+public class ControlNivel : MonoBehaviour {
 
     public GameObject[] EnemySpawner;
     public GameObject[] Enemigos; //Arreglo de enemigos que se hara ceros en cuanto cierta condicion se cumpla
@@ -30,6 +30,14 @@ public class ControlNivel1 : MonoBehaviour {
     public int ContadorPiso;
     bool modoJefe;
 
+    public GameObject Joystick;
+    public GameObject SBoton;
+    public GameObject DeathMenu;
+
+    private int muertes;
+    private int combo;
+    private int maximoCombo;
+
     private float contar1;
     private float contar2;
 
@@ -42,6 +50,7 @@ public class ControlNivel1 : MonoBehaviour {
 
         player = GameObject.FindGameObjectWithTag("Player");
         camera = GameObject.FindGameObjectWithTag("MainCamera");
+        player.GetComponent<PlayerControl>().GetJoystick(Joystick);
 
         // The camera starts bounded between the leftmost and rightmost foreground tiles, so
         // Foregrounds must hold four entries ordered by x.
@@ -178,8 +187,8 @@ public class ControlNivel1 : MonoBehaviour {
                 // Start or FixedUpdate, which is why they are assigned right after Instantiate.
                 Enemigos[0].GetComponent<ControladorEnemigo>().controlador = gameObject;
 
-                Enemigos[0].GetComponent<EnemigosIA>().controlador = gameObject;
-                Enemigos[0].GetComponent<EnemigosIA>().direccion = 1;
+                Enemigos[0].GetComponent<Suit_Purple_IA>().controlador = gameObject;
+                Enemigos[0].GetComponent<Suit_Purple_IA>().direccion = 1;
                 Enemigos[0].GetComponent<ControladorEnemigo>().numeroEnemigo = 1;
                 contar1 = 0;
                 revivir1 = false;
@@ -199,8 +208,8 @@ public class ControlNivel1 : MonoBehaviour {
 
                 Enemigos[1].GetComponent<ControladorEnemigo>().controlador = gameObject;
 
-                Enemigos[1].GetComponent<EnemigosIA>().controlador = gameObject;
-                Enemigos[1].GetComponent<EnemigosIA>().direccion = 2;
+                Enemigos[1].GetComponent<Suit_Purple_IA>().controlador = gameObject;
+                Enemigos[1].GetComponent<Suit_Purple_IA>().direccion = 2;
                 Enemigos[1].GetComponent<ControladorEnemigo>().numeroEnemigo = 2;
                 contar2 = 0;
                 revivir2 = false;
@@ -229,5 +238,57 @@ public class ControlNivel1 : MonoBehaviour {
         camera.GetComponent<CameraFollow>().minXAndY.x = Foregrounds[3].transform.position.x;
 
         modoJefe = true;
+    }
+
+    /// <summary>
+    /// Counts the kill and flags enemy 1 or 2 to come back at its spawner.
+    /// </summary>
+    public void MuerteEnemigo(int numeroEnemigo, int numeroEnArreglo, int NumeroEnEscenario)
+    {
+        muertes++;
+        if (numeroEnemigo == 1)
+            revivir1 = true;
+        else if (numeroEnemigo == 2)
+            revivir2 = true;
+    }
+
+    public int ReturnMaximoMuertes()
+    {
+        return muertes;
+    }
+
+    public void ContadorIncrementar()
+    {
+        combo++;
+        if (combo > maximoCombo)
+            maximoCombo = combo;
+    }
+
+    public void DamageContadorReset()
+    {
+        combo = 0;
+    }
+
+    public int ReturnMaximoCombo()
+    {
+        return maximoCombo;
+    }
+
+    /// <summary>
+    /// Takes one of the GameController's lives.
+    /// </summary>
+    public void ReducirVida()
+    {
+        GameObject.FindGameObjectWithTag("TotalController").GetComponent<GameController>().vidas--;
+    }
+
+    public void ActivateSBoton()
+    {
+        SBoton.SetActive(true);
+    }
+
+    public void DeactivateSBoton()
+    {
+        SBoton.SetActive(false);
     }
 }
