@@ -288,8 +288,8 @@ public class ControladorEnemigo : MonoBehaviour {
 			backEnemy = 0;
 			jumpEnd = false;
 
-			// Health of exactly 0 is reachable because ReducirVida clamps it at 0.
-			if(vida == 0 && !death)
+			// Health at or below 0 means death: ReducirVida clamps at 0, the special attack does not.
+			if(vida <= 0 && !death)
 			{
 				death = true;
 				anim.SetBool("Death", true);
@@ -314,7 +314,7 @@ public class ControladorEnemigo : MonoBehaviour {
 				launch = false;
 				fall = false;
 
-				if(vida == 0 && !death)
+				if(vida <= 0 && !death)
 				{
 					death = true;
 					anim.SetBool("Death", true);
@@ -499,9 +499,9 @@ public class ControladorEnemigo : MonoBehaviour {
         }
         else if (golpe.CompareTag("Punch") || golpe.CompareTag("Kick"))
         {
-            if (!animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Slam") || !animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Slam 0"))
+            if (!animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Slam") && !animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Slam 0"))
             {
-                if (!animPlayer.GetCurrentAnimatorStateInfo(0).IsName("RoundKick") || !animPlayer.GetCurrentAnimatorStateInfo(0).IsName("RoundKick 0"))
+                if (!animPlayer.GetCurrentAnimatorStateInfo(0).IsName("RoundKick") && !animPlayer.GetCurrentAnimatorStateInfo(0).IsName("RoundKick 0"))
                 {
                     anim.SetTrigger("Danno");
                 }
@@ -536,7 +536,8 @@ public class ControladorEnemigo : MonoBehaviour {
             player.GetComponent<PlayerControl>().GenerateSuperInEnemy(gameObject.transform.position); //Generamos las partículas de exaltación
 
             // The special attack deals 25, 31, 38, 44 or 50 damage for modifiers 1 to 5. This
-            // damage is not clamped at 0, unlike ReducirVida.
+            // damage is not clamped at 0, unlike ReducirVida; the death checks take any value at or
+            // below 0.
             if (superPowerModifier == 1)
             {
                 vida -= 25; // Reducir vida
@@ -607,7 +608,7 @@ public class ControladorEnemigo : MonoBehaviour {
 
         vida -= reduccion; //Reducción total de vida 
        
-        // Clamped to 0 because the death checks compare for exactly 0.
+        // Clamped to 0; the death checks take 0 or below.
         if (vida < 0)
 		{
 			vida = 0;
@@ -642,9 +643,9 @@ public class ControladorEnemigo : MonoBehaviour {
 		}
 		else
 		{
-            if (!animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Slam") || !animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Slam 0"))
+            if (!animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Slam") && !animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Slam 0"))
             {
-                if (!animPlayer.GetCurrentAnimatorStateInfo(0).IsName("RoundKick") || !animPlayer.GetCurrentAnimatorStateInfo(0).IsName("RoundKick 0"))
+                if (!animPlayer.GetCurrentAnimatorStateInfo(0).IsName("RoundKick") && !animPlayer.GetCurrentAnimatorStateInfo(0).IsName("RoundKick 0"))
                 {
                     anim.SetTrigger("Danno");
                 }

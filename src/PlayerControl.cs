@@ -863,8 +863,8 @@ public class PlayerControl : MonoBehaviour
         if (crearDash)
         {
             GameObject dash = (GameObject)Instantiate(Dash, new Vector3(transform.position.x, ground - 0.2f, 0), Quaternion.identity);
-            // The dash is mirrored when the body faces left, meaning x scale below 1.
-            if (gameObject.transform.localScale.x < 1)
+            // The dash is mirrored when the body faces left, meaning x scale below 0.
+            if (gameObject.transform.localScale.x < 0)
             {
                 Vector3 characterScale = dash.transform.localScale;
                 characterScale.x *= -1;
@@ -964,8 +964,8 @@ public class PlayerControl : MonoBehaviour
             energy++;
         }
         // The cap makes energy exactly equal to Originalenergy, which is the condition Super
-        // checks. The button is enabled only when a gain overshoots.
-        if (energy > Originalenergy) 
+        // checks. The button is enabled once the bar is full.
+        if (energy >= Originalenergy) 
         { 
             energy = Originalenergy;
             levelController.GetComponent<ControlNivel>().ActivateSBoton();
