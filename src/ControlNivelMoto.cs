@@ -248,13 +248,13 @@ public class ControlNivelMoto : MonoBehaviour {
             motoMode = 1;
         }
 
-        // cont is also counted in the block above, so the change comes a little over five seconds
-        // after the last kill.
+        // cont is also counted in the block above, twice a frame in all, so against 10 the change
+        // comes a little over five seconds after the last kill.
         if (cont > 0)
         {
             cont += Time.deltaTime;
 
-            if (cont > 5)
+            if (cont > 10)
             {
                 TotalControl.GetComponent<GameController>().ChangeLevel();
             }
