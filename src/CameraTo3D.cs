@@ -227,8 +227,9 @@ public class CameraTo3D : MonoBehaviour {
 				
 				
 				// Drag when the ray still hits the first object and last frame's object was it
-				// too; Enter when it hits the first object again after leaving it. Exit or Over go
-				// to the object now hit, which is not the first one.
+				// too; Enter when it hits the first object again after leaving it. When the ray hits
+				// another object, Exit goes to the first object as the finger leaves it, and Over
+				// to the object now hit.
 				if (touchPhase == TouchPhase.Moved)
 				{
 					if(EsElMismoCollider)
@@ -242,7 +243,7 @@ public class CameraTo3D : MonoBehaviour {
 					}else{//si el hit no es el mismo objeto, tenemos que eliminar el anterior y añadir un hit al objeto actual
 						if(MismoObjetoAnterior)
 						{
-							RayHitInfo.collider.gameObject.SendMessage("OnTouchExit",fingerID,SendMessageOptions.DontRequireReceiver);
+							OriginalHitObject.SendMessage("OnTouchExit",fingerID,SendMessageOptions.DontRequireReceiver);
 						}else{
 							RayHitInfo.collider.gameObject.SendMessage("OnTouchOver",fingerID,SendMessageOptions.DontRequireReceiver);
 						}		
@@ -265,7 +266,7 @@ public class CameraTo3D : MonoBehaviour {
 					}else{//si el hit no es el mismo objeto, tenemos que eliminar el anterior y añadir un hit al objeto actual
 						if(MismoObjetoAnterior)
 						{
-							RayHitInfo.collider.gameObject.SendMessage("OnTouchExit",fingerID,SendMessageOptions.DontRequireReceiver);
+							OriginalHitObject.SendMessage("OnTouchExit",fingerID,SendMessageOptions.DontRequireReceiver);
 						}else{
 							RayHitInfo.collider.gameObject.SendMessage("OnTouchOver",fingerID,SendMessageOptions.DontRequireReceiver);
 						}		
@@ -331,9 +332,7 @@ public class CameraTo3D : MonoBehaviour {
 				// On Began the hit object becomes both the first and current object, and hitState
 				// and firstHit say whether anything was hit.
 				TouchesInfo[Input.touches[i].fingerId].hitState = TouchesInfo[Input.touches[i].fingerId].firstHit = (TouchesInfo[Input.touches[i].fingerId].firstHitObject = TouchesInfo[Input.touches[i].fingerId].actualHitObject = EmiteRayo(Input.touches[i].position, Input.touches[i].phase, TouchesInfo[Input.touches[i].fingerId].firstHitObject, TouchesInfo[Input.touches[i].fingerId].hitState, ref TouchesInfo[Input.touches[i].fingerId].touchPosition3D, ref TouchesInfo[Input.touches[i].fingerId].touchPosition3DNormal, ref TouchesInfo[Input.touches[i].fingerId].distancia, TouchesInfo[Input.touches[i].fingerId].actualHitObject, Input.touches[i].fingerId)) != null;
-				// justEnded is indexed by the loop position here and below, while the other fields
-				// use fingerId.
-				TouchesInfo[i].justEnded = true;
+				TouchesInfo[Input.touches[i].fingerId].justEnded = true;
 			}else{
 				// Later phases update only the current object; the first object is kept for
 				// comparison.
@@ -346,13 +345,13 @@ public class CameraTo3D : MonoBehaviour {
 			if (Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled)
 			{
 				
-				if(TouchesInfo[i].justEnded)
+				if(TouchesInfo[Input.touches[i].fingerId].justEnded)
 				{
 					TouchesInfo[Input.touches[i].fingerId].hitState = ((TouchesInfo[Input.touches[i].fingerId].actualHitObject = EmiteRayo(Input.touches[i].position, Input.touches[i].phase, TouchesInfo[Input.touches[i].fingerId].firstHitObject, TouchesInfo[Input.touches[i].fingerId].hitState, ref TouchesInfo[Input.touches[i].fingerId].touchPosition3D, ref TouchesInfo[Input.touches[i].fingerId].touchPosition3DNormal, ref TouchesInfo[Input.touches[i].fingerId].distancia, TouchesInfo[Input.touches[i].fingerId].actualHitObject, Input.touches[i].fingerId)) != null );
-					TouchesInfo[i].justEnded = false;
+					TouchesInfo[Input.touches[i].fingerId].justEnded = false;
 				}else{
 					
-					TouchesInfo[i].justEnded = true;
+					TouchesInfo[Input.touches[i].fingerId].justEnded = true;
 					// Clears the slot so the next Began for this finger starts from an empty
 					// state.
 					TouchesInfo[Input.touches[i].fingerId].enabled = false;
@@ -370,8 +369,7 @@ public class CameraTo3D : MonoBehaviour {
 	
 	public void endTouches()
 	{
-		// Stops before the last slot, so slot 5 is never cleared here.
-		for(int i = 0;i < TouchesInfo.Length-1;i++)
+		for(int i = 0;i < TouchesInfo.Length;i++)
 		{
 			// A slot that has not been flagged as ended is cleared, and the flag is then set.
 			if(!TouchesInfo[i].justEnded)
