@@ -44,7 +44,7 @@ public static class Program
 
         GameObject enemy = l.level.Enemigos[0];
         Say("enemy 1 came to " + enemy.transform.position + ", life " + enemy.GetComponent<ControladorEnemigo>().vida);
-        while (enemy)
+        while (enemy.GetComponent<ControladorEnemigo>().vida > 0)
         {
             Input.Set("Punch", 1);
             Host.Frame();
@@ -53,13 +53,15 @@ public static class Program
             enemy.SendMessage("OnTriggerEnter2D", l.punchBox.GetComponent<Collider2D>());
             Host.Frame();
             Say("punch: enemy life " + enemy.GetComponent<ControladorEnemigo>().vida);
-            for (int f = 0; f < 30 && enemy; f++)
-            {
-                // The death animation's event starts the blinking.
-                if (enemy.GetComponent<Animator>().GetBool("Death"))
-                    enemy.SendMessage("iniciarMuerte");
+            for (int f = 0; f < 30; f++)
                 Host.Frame();
-            }
+        }
+        while (enemy)
+        {
+            // The death animation's event starts the blinking.
+            if (enemy.GetComponent<Animator>().GetBool("Death"))
+                enemy.SendMessage("iniciarMuerte");
+            Host.Frame();
         }
         Say("enemy 1 gone: kills " + l.level.ReturnMaximoMuertes() + ", a coin dropped at " + GameObject.Find("Coin(Clone)").transform.position
             + ", respawn pending " + l.level.revivir1);

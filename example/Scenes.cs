@@ -20,7 +20,6 @@ public class Level1
 public class MotoLevel
 {
     public ControlNivelMoto level;
-    public GameObject camera;
     public GameObject bulletPrefab;
 }
 
@@ -173,7 +172,7 @@ public static class Scenes
     {
         var m = new MotoLevel();
         Total();
-        m.camera = Camera(false);
+        Camera(false);
 
         GameObject levelObj = Obj("LevelController", tag: "LevelController");
 
