@@ -113,7 +113,7 @@ namespace UnityEngine
         {
             Input.frame++;
             Time.deltaTime = step * Time.timeScale;
-            foreach (GameObject go in Scene.objects.ToArray()) Scene.Wake(go);
+            foreach (GameObject go in Scene.objects.Where(o => o.transform.parent == null).ToArray()) Scene.Wake(go);
             List<MonoBehaviour> waiting;
             while ((waiting = Behaviours().Where(b => !b.started).ToList()).Count > 0)
                 foreach (MonoBehaviour b in waiting)
