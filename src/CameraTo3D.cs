@@ -3,8 +3,8 @@ using UnityEngine;
 public class CameraTo3D : MonoBehaviour {
 	
 	/// <summary>
-	/// Per-finger touch state, indexed by fingerId; the array holds six slots, so a fingerId of six
-	/// or more is out of range.
+	/// Per-finger touch state, indexed by fingerId; the array holds six slots, so a touch whose
+	/// fingerId is six or more is passed over.
 	/// </summary>
 	public struct RayHit {
 		public bool justEnded;
@@ -323,6 +323,7 @@ public class CameraTo3D : MonoBehaviour {
 		endTouches();
 		for(int i=0; i < Input.touchCount; i++)
 		{
+			if(Input.touches[i].fingerId >= TouchesInfo.Length) continue;
 			TouchesInfo[Input.touches[i].fingerId].enabled = true;
 			TouchesInfo[Input.touches[i].fingerId].touchPhase = Input.touches[i].phase;
 			TouchesInfo[Input.touches[i].fingerId].touchPosition2D = Input.touches[i].position;
@@ -333,15 +334,15 @@ public class CameraTo3D : MonoBehaviour {
 				// and firstHit say whether anything was hit.
 				TouchesInfo[Input.touches[i].fingerId].hitState = TouchesInfo[Input.touches[i].fingerId].firstHit = (TouchesInfo[Input.touches[i].fingerId].firstHitObject = TouchesInfo[Input.touches[i].fingerId].actualHitObject = EmiteRayo(Input.touches[i].position, Input.touches[i].phase, TouchesInfo[Input.touches[i].fingerId].firstHitObject, TouchesInfo[Input.touches[i].fingerId].hitState, ref TouchesInfo[Input.touches[i].fingerId].touchPosition3D, ref TouchesInfo[Input.touches[i].fingerId].touchPosition3DNormal, ref TouchesInfo[Input.touches[i].fingerId].distancia, TouchesInfo[Input.touches[i].fingerId].actualHitObject, Input.touches[i].fingerId)) != null;
 				TouchesInfo[Input.touches[i].fingerId].justEnded = true;
-			}else{
+			}else if(Input.touches[i].phase != TouchPhase.Ended && Input.touches[i].phase != TouchPhase.Canceled){
 				// Later phases update only the current object; the first object is kept for
-				// comparison.
+				// comparison. Ended and Canceled are cast below, once.
 				TouchesInfo[Input.touches[i].fingerId].hitState = ((TouchesInfo[Input.touches[i].fingerId].actualHitObject = EmiteRayo(Input.touches[i].position, Input.touches[i].phase, TouchesInfo[Input.touches[i].fingerId].firstHitObject, TouchesInfo[Input.touches[i].fingerId].hitState, ref TouchesInfo[Input.touches[i].fingerId].touchPosition3D, ref TouchesInfo[Input.touches[i].fingerId].touchPosition3DNormal, ref TouchesInfo[Input.touches[i].fingerId].distancia, TouchesInfo[Input.touches[i].fingerId].actualHitObject, Input.touches[i].fingerId)) != null );
 			}
 		
 	
-			// Ended and Canceled are handled a second time. Which branch runs is chosen by
-			// justEnded: one path casts again, the other clears the slot.
+			// Ended and Canceled are handled here. Which branch runs is chosen by justEnded: one
+			// path casts, the other clears the slot.
 			if (Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled)
 			{
 				

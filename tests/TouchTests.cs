@@ -53,7 +53,7 @@ public class TouchTests
         b.received.Clear();
         Input.SetTouches(current);
         Host.Frame();
-        return "A:" + string.Join(",", new HashSet<string>(a.received)) + " B:" + string.Join(",", new HashSet<string>(b.received));
+        return "A:" + string.Join(",", a.received) + " B:" + string.Join(",", b.received);
     }
 
     [Fact]
@@ -103,8 +103,10 @@ public class TouchTests
     }
 
     [Fact]
-    public void TheSixthSlotIsClearedWhenItsFingerLifts()
+    public void TheSixthSlotIsClearedWhenItsFingerLiftsAndAFingerBeyondTheSlotsIsPassedOver()
     {
+        Assert.Equal("A:Down0 B:", Frame(At(6, 3, TouchPhase.Began), At(0, -3, TouchPhase.Began)));
+        Assert.Equal("A:Up0 B:", Frame(At(6, 3, TouchPhase.Ended), At(0, -3, TouchPhase.Ended)));
         Assert.Equal("A:Down5 B:", Frame(At(5, -3, TouchPhase.Began)));
         Assert.Equal("A:Up5 B:", Frame(At(5, -3, TouchPhase.Ended)));
         Frame();
