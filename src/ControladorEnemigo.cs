@@ -245,11 +245,12 @@ public class ControladorEnemigo : MonoBehaviour {
 					j = j * incrementoJ;
 				}
 
-				if(transform.localScale.x < 0)
+				// A slam keeps the push it set (8 times the last one) until the enemy lands.
+				if(!slaming && transform.localScale.x < 0)
 				{
 					h = 0.1f + backEnemy;
 				}
-				else
+				else if(!slaming)
 				{
 					h = -0.1f + -backEnemy;
 				}

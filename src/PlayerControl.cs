@@ -637,7 +637,7 @@ public class PlayerControl : MonoBehaviour
     {
         // Same path as the Punch/Kick keys, used by on-screen buttons. The trigger name is passed
         // straight to the animator.
-        if (!fall)
+        if (!stopPunch && !fall)
         {
             anim.SetTrigger(ataque);
             resetTriggers = 12;

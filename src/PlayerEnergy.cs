@@ -26,7 +26,7 @@ public class PlayerEnergy : MonoBehaviour
     void Update()
     {
         // Converts energy to a percent, then to its distance from full. For example, 50 of 200
-        // gives 25%, then -75, and the bar shows 0.75 of its height.
+        // gives 25%, then -75, and the bar shows 0.25 of its height.
         energy = player.GetComponent<PlayerControl>().energy * 100 / Originalenergy;
         energy = energy - 100;
         UpdateHealthBar();
@@ -35,9 +35,9 @@ public class PlayerEnergy : MonoBehaviour
 
     public void UpdateHealthBar()
     {
-        // Mathf.Abs turns the negative remainder into a height. The bar is full at zero charge and
-        // empty at full charge.
-        energyBar.transform.localScale = new Vector3(1, energyScale.y * Mathf.Abs(energy) * 0.01f, 1);
+        // The height is 100 less the distance from full, so the bar is empty at zero charge and
+        // full at full charge.
+        energyBar.transform.localScale = new Vector3(1, energyScale.y * (100 - Mathf.Abs(energy)) * 0.01f, 1);
     }
 
 }

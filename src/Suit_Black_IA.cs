@@ -58,6 +58,7 @@ public class Suit_Black_IA : MonoBehaviour
 			else
 			{
 				comportamiento = 2;		
+				timeNextAction = 0.0f;
 			}
 		}
 

@@ -61,6 +61,7 @@ public class Suit_Purple_IA : MonoBehaviour
 			else
 			{
 				comportamiento = 2;		
+				timeNextAction = 0.0f;
 			}
 		}
 		

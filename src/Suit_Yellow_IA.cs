@@ -57,6 +57,7 @@ public class Suit_Yellow_IA : MonoBehaviour
 			else
 			{
 				comportamiento = 2;		
+				timeNextAction = 0.0f;
 			}
 		}
 		

@@ -598,7 +598,7 @@ public class Level1Tests
     }
 
     [Fact]
-    public void TheEnergyBarShrinksAsEnergyFillsAndTheShadowCopiesItsOriginal()
+    public void TheEnergyBarFillsAsEnergyFillsAndTheShadowCopiesItsOriginal()
     {
         Level1 l = Build(0);
         GameObject shadow = Scenes.Obj("Shadow");
@@ -610,7 +610,7 @@ public class Level1Tests
             l.player.IncreaseEnergy();
         clon.GiveSortingOrder(4);
         Frames(1);
-        Assert.Equal(0.75f, GameObject.Find("EnergyBar").transform.localScale.y, 3);
+        Assert.Equal(0.25f, GameObject.Find("EnergyBar").transform.localScale.y, 3);
         SpriteRenderer sr = shadow.GetComponent<SpriteRenderer>();
         Assert.Same(l.player.GetComponent<SpriteRenderer>().sprite, sr.sprite);
         Assert.Equal(3, sr.sortingOrder);
