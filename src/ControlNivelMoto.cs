@@ -52,7 +52,7 @@ public class ControlNivelMoto : MonoBehaviour {
     public GameObject PausaMenu;
 
     int sumar;
-    bool IncrCont;
+    int IncrCont;
 
     public Text Hit;
     public Text NumberC;
@@ -181,9 +181,9 @@ public class ControlNivelMoto : MonoBehaviour {
 
         }
 
-        // IncrCont is set by RegistrarMuerteMoto and handled once per frame, so two kills in the
-        // same frame add only one to the count.
-        if(IncrCont)
+        // IncrCont counts the kills RegistrarMuerteMoto reported; one is added to the count each
+        // frame, so two kills in the same frame show on two frames.
+        if(IncrCont > 0)
         {
             sumar++;
             NumberC.text = ""+ sumar;
@@ -198,7 +198,7 @@ public class ControlNivelMoto : MonoBehaviour {
             Splat.CrossFadeAlpha(1.0f, 0.001f, true);
 
             Hit.GetComponent<Animator>().SetTrigger("Move");
-            IncrCont = false;
+            IncrCont--;
 
             // Nudging HitTime above zero starts the 0.6 second hold before the counter begins its
             // 1.5 second fade-out.
@@ -268,8 +268,8 @@ public class ControlNivelMoto : MonoBehaviour {
     public void RegistrarMuerteMoto()
     {
         motoCount--;
-        if (sumar < MaximoEnemigos)
-            IncrCont = true;
+        if (sumar + IncrCont < MaximoEnemigos)
+            IncrCont++;
     }
 
     /// <summary>
