@@ -57,9 +57,9 @@ public class BulletTruckControl : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D golpe){
 
 		if (golpe.CompareTag ("Player")&& golpe.GetComponent<PlayerMotorcycleControl>().ground == ground) {
-			GameObject Explosiom = (GameObject)Instantiate (explosion, gameObject.transform.position, Quaternion.identity) as GameObject;
+			GameObject newExplosion = Instantiate (explosion, gameObject.transform.position, Quaternion.identity);
 			// The explosion is parented to the LevelController object.
-			Explosiom.transform.parent = GameObject.FindGameObjectWithTag ("LevelController").transform;
+			newExplosion.transform.parent = GameObject.FindGameObjectWithTag ("LevelController").transform;
 			Destroy (gameObject);
 		}
 	}

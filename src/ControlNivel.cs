@@ -91,7 +91,7 @@ public class ControlNivel : MonoBehaviour {
                 Foregrounds[1] = Foregrounds[0];
 
                 //Instanciamos el nuevo fondo a la par del siguiente
-                Foregrounds[0] = (GameObject)Instantiate(BaseForegrounds, new Vector3(Foregrounds[1].transform.position.x - 20.45f, Foregrounds[1].transform.position.y, 0), Quaternion.identity);
+                Foregrounds[0] = Instantiate(BaseForegrounds, new Vector3(Foregrounds[1].transform.position.x - 20.45f, Foregrounds[1].transform.position.y, 0), Quaternion.identity);
                 Foregrounds[0].transform.parent = gameObject.transform;
 
             }
@@ -111,7 +111,7 @@ public class ControlNivel : MonoBehaviour {
            
              
                 //Instanciamos el nuevo fondo a la par del anterior
-                Foregrounds[3] = (GameObject)Instantiate(BaseForegrounds, new Vector3(Foregrounds[2].transform.position.x + 20.45f, Foregrounds[2].transform.position.y, 0), Quaternion.identity);
+                Foregrounds[3] = Instantiate(BaseForegrounds, new Vector3(Foregrounds[2].transform.position.x + 20.45f, Foregrounds[2].transform.position.y, 0), Quaternion.identity);
                 Foregrounds[3].transform.parent = gameObject.transform;
 
                 //Mientras esten en los primeros dos lugares voy a aumentar la limitante de la camara
@@ -141,7 +141,7 @@ public class ControlNivel : MonoBehaviour {
 
 
                 //Instanciamos el nuevo fondo a la par del siguiente
-                Backgrounds[0] = (GameObject)Instantiate(BaseBackground, new Vector3(Backgrounds[1].transform.position.x - 19.71f, Backgrounds[1].transform.position.y, 0), Quaternion.identity);
+                Backgrounds[0] = Instantiate(BaseBackground, new Vector3(Backgrounds[1].transform.position.x - 19.71f, Backgrounds[1].transform.position.y, 0), Quaternion.identity);
                 Backgrounds[0].transform.parent = Bacgroundsfather.transform;
 
 
@@ -162,7 +162,7 @@ public class ControlNivel : MonoBehaviour {
 
 
                 //Instanciamos el nuevo fondo a la par del anterior
-                Backgrounds[3] = (GameObject)Instantiate(BaseBackground, new Vector3(Backgrounds[2].transform.position.x + 19.71f, Backgrounds[2].transform.position.y, 0), Quaternion.identity);
+                Backgrounds[3] = Instantiate(BaseBackground, new Vector3(Backgrounds[2].transform.position.x + 19.71f, Backgrounds[2].transform.position.y, 0), Quaternion.identity);
                 Backgrounds[3].transform.parent = Bacgroundsfather.transform;
 
             }
@@ -180,7 +180,7 @@ public class ControlNivel : MonoBehaviour {
             contar1 += Time.deltaTime;
             if (contar1 > 3)
             {
-                Enemigos[0] = (GameObject)Instantiate(EnemigoBase, new Vector3(EnemySpawner[0].transform.position.x, EnemySpawner[0].transform.position.y, 0), Quaternion.identity);
+                Enemigos[0] = Instantiate(EnemigoBase, new Vector3(EnemySpawner[0].transform.position.x, EnemySpawner[0].transform.position.y, 0), Quaternion.identity);
                 Enemigos[0].transform.parent = gameObject.transform;
                 
                 // The controller reference and enemy number must be set before the enemy's first
@@ -203,7 +203,7 @@ public class ControlNivel : MonoBehaviour {
             if (contar2 > 3)
             {
                 // This slot spawns at z=1, while slot 0 spawns at z=0.
-                Enemigos[1] = (GameObject)Instantiate(EnemigoBase, new Vector3(EnemySpawner[1].transform.position.x, EnemySpawner[1].transform.position.y, 1 ), Quaternion.identity);
+                Enemigos[1] = Instantiate(EnemigoBase, new Vector3(EnemySpawner[1].transform.position.x, EnemySpawner[1].transform.position.y, 1 ), Quaternion.identity);
                 Enemigos[1].transform.parent = gameObject.transform;
 
                 Enemigos[1].GetComponent<ControladorEnemigo>().controlador = gameObject;

@@ -98,7 +98,7 @@ public class ControlNivelMoto : MonoBehaviour {
 
 
         //Creamos el indicador de barras 
-        GameObject barras = (GameObject)Instantiate(BarrasPersonaje, BarrasPersonaje.transform.position, Quaternion.identity);
+        GameObject barras = Instantiate(BarrasPersonaje, BarrasPersonaje.transform.position, Quaternion.identity);
         barras.transform.parent = gameObject.transform;
 
         BotonesTotal.SetActive(true);
@@ -144,7 +144,7 @@ public class ControlNivelMoto : MonoBehaviour {
 
                     // The int overload of Random.Range excludes its maximum, so this picks among
                     // the first three prefabs and the first two generators.
-                    newninja = (GameObject)Instantiate(EnemyNinjas[Random.Range(0, 3)], NinjaGenerator[Random.Range(0, 2)].transform.position, Quaternion.identity);
+                    newninja = Instantiate(EnemyNinjas[Random.Range(0, 3)], NinjaGenerator[Random.Range(0, 2)].transform.position, Quaternion.identity);
                     // The rider expects exactly five movement indicators, so IndicadoresMovimiento
                     // must have at least five entries.
                     for (int i = 0; i < 5; i++)

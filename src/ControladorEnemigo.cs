@@ -207,7 +207,7 @@ public class ControladorEnemigo : MonoBehaviour {
 			
 			if(contadorMuerte > 10)
 			{
-                cNivel.GetComponent<ControlNivel>().MuerteEnemigo(numeroEnemigo,numeroEnArreglo,NumeroEnEscenario);
+                cNivel.MuerteEnemigo(numeroEnemigo,numeroEnArreglo,NumeroEnEscenario);
                 int rand = Random.Range(0,Monedas.Length);
                 // Monedas must not be empty, or the index range is empty.
                 Instantiate(Monedas[rand] ,gameObject.transform.position, Quaternion.identity);

@@ -862,7 +862,7 @@ public class PlayerControl : MonoBehaviour
         // Only one dash effect is spawned per run, until DeactivateRun re-arms it.
         if (crearDash)
         {
-            GameObject dash = (GameObject)Instantiate(Dash, new Vector3(transform.position.x, ground - 0.2f, 0), Quaternion.identity);
+            GameObject dash = Instantiate(Dash, new Vector3(transform.position.x, ground - 0.2f, 0), Quaternion.identity);
             // The dash is mirrored when the body faces left, meaning x scale below 0.
             if (gameObject.transform.localScale.x < 0)
             {
