@@ -618,9 +618,7 @@ public class ControladorEnemigo : MonoBehaviour {
 
 	private float asignarRango()
 	{
-		float numero = Random.Range(0.5f,3);
-		
-		return numero;
+		return Random.Range(0.5f,3);
 	}
 	
 	public void iniciarMuerte()

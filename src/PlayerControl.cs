@@ -617,18 +617,16 @@ public class PlayerControl : MonoBehaviour
 
     public void SonidoPunno()
     {
-        float a = Random.value;
         // Punches play clip 1 with 60% chance and clip 0 otherwise. Kicks play clip 2 with 60%
         // chance and clip 3 otherwise. sonidosGolpes needs at least 4 entries.
-        if (a < 0.6) { GetComponent<AudioSource>().clip = sonidosGolpes[1]; }
+        if (Random.value < 0.6) { GetComponent<AudioSource>().clip = sonidosGolpes[1]; }
         else { GetComponent<AudioSource>().clip = sonidosGolpes[0]; }
         GetComponent<AudioSource>().Play();
     }
 
     public void SonidoPatada()
     {
-        float a = Random.value;
-        if (a < 0.6) { GetComponent<AudioSource>().clip = sonidosGolpes[2]; }
+        if (Random.value < 0.6) { GetComponent<AudioSource>().clip = sonidosGolpes[2]; }
         else { GetComponent<AudioSource>().clip = sonidosGolpes[3]; }
         GetComponent<AudioSource>().Play();
     }

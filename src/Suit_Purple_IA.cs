@@ -85,12 +85,11 @@ public class Suit_Purple_IA : MonoBehaviour
 				}
 				else
 				{
-					siguienteGolpe = siguienteGolpe = Random.Range(minTimeDaño, maxTimeDaño);
+					siguienteGolpe = Random.Range(minTimeDaño, maxTimeDaño);
 					if (animPlayer.GetCurrentAnimatorStateInfo(0).IsName("standing"))
 					{
-						float randomGolpe = Random.value;
 						// Even chance of kick or punch.
-						if (randomGolpe < 0.5)
+						if (Random.value < 0.5)
 						{
 							animPlayer.SetTrigger("Kick");
 						}

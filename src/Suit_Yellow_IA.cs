@@ -220,8 +220,7 @@ public class Suit_Yellow_IA : MonoBehaviour
 					// per approach.
 					if (timeNextAction == 0.0f)
 					{
-						float randomGolpe = Random.value;
-						if (randomGolpe < 0.5)
+						if (Random.value < 0.5)
 						{
 							animPlayer.SetTrigger("Kick");
 						}
