@@ -10,7 +10,7 @@ public class Suit_Black_IA : MonoBehaviour
 	private float cambiarComportamiento = 0.0f;
 	private float tiempoCambioComportamiento = 8.0f;
 	
-	private Animator animPlayer;
+	private Animator anim;
 	private GameObject player;
 	public GameObject controlador;
 	
@@ -36,7 +36,7 @@ public class Suit_Black_IA : MonoBehaviour
 	void Start () 
 	{
 		player       = GameObject.FindGameObjectWithTag("Player");
-		animPlayer   = gameObject.GetComponent<Animator>();
+		anim         = gameObject.GetComponent<Animator>();
 		spriteRenderer = GetComponent<SpriteRenderer>();
 		cNivel         = controlador.GetComponent<ControlNivel>();
 		siguienteGolpe = Random.Range(minTimeDaño, maxTimeDaño);
@@ -70,7 +70,7 @@ public class Suit_Black_IA : MonoBehaviour
 		}
 		
 
-		animPlayer.SetBool("Walk", walk);
+		anim.SetBool("Walk", walk);
 	}
 	void MaquinaDeEstados ()
 	{
@@ -83,8 +83,8 @@ public class Suit_Black_IA : MonoBehaviour
 				// phase, each lasting 2 to 4 seconds.
 				if(timeNextAction <= 0.0f)
 				{
-					animPlayer.ResetTrigger("Fall");
-					animPlayer.ResetTrigger("Danno");
+					anim.ResetTrigger("Fall");
+					anim.ResetTrigger("Danno");
 					timeNextAction = Random.Range(2f, 4f);
 					stanby = !stanby;
 					walk = !stanby;
@@ -150,30 +150,30 @@ public class Suit_Black_IA : MonoBehaviour
 					{
 						if(player.transform.position.x > transform.position.x)
 						{
-							animPlayer.SetBool("Backwards", true);
+							anim.SetBool("Backwards", true);
 						}
 						else
 						{
-							animPlayer.SetBool("Backwards", false);
+							anim.SetBool("Backwards", false);
 						}
 					}
 					if (x>0)
 					{
 						if(player.transform.position.x < transform.position.x)
 						{
-							animPlayer.SetBool("Backwards", true);
+							anim.SetBool("Backwards", true);
 						}
 						else
 						{
-							animPlayer.SetBool("Backwards", false);
+							anim.SetBool("Backwards", false);
 						}
 					}
 					Vector3 moveDir = (Vector3.right * x + Vector3.up * y) * runSpeed * Time.deltaTime;
 					// Movement is skipped while any other animation such as a hit or punch is
 					// playing.
-					if (animPlayer.GetCurrentAnimatorStateInfo(0).IsName("standing")
-					|| animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Walk")
-					|| animPlayer.GetCurrentAnimatorStateInfo(0).IsName("WalkB"))
+					if (anim.GetCurrentAnimatorStateInfo(0).IsName("standing")
+					|| anim.GetCurrentAnimatorStateInfo(0).IsName("Walk")
+					|| anim.GetCurrentAnimatorStateInfo(0).IsName("WalkB"))
 					{
 						transform.position += moveDir;
 					}
@@ -200,15 +200,15 @@ public class Suit_Black_IA : MonoBehaviour
 							// Keeps timeNextAction at exactly 0 so the punch fires on the first
 							// frame of the attack phase.
 							timeNextAction = 0.0f;
-							animPlayer.SetBool("Backwards", false);
+							anim.SetBool("Backwards", false);
 						}
 						else
 						{
 							walk = false;
 							punchit = true;	
 						}
-						if(animPlayer.GetCurrentAnimatorStateInfo(0).IsName("standing")
-						|| animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Walk"))
+						if(anim.GetCurrentAnimatorStateInfo(0).IsName("standing")
+						|| anim.GetCurrentAnimatorStateInfo(0).IsName("Walk"))
 						{
 							transform.position = pos;
 						}
@@ -221,15 +221,15 @@ public class Suit_Black_IA : MonoBehaviour
 						{
 							walk = true;
 							timeNextAction = 0.0f;
-							animPlayer.SetBool("Backwards", false);
+							anim.SetBool("Backwards", false);
 						}
 						else
 						{
 							walk = false;
 							punchit = true;
 						}
-						if(animPlayer.GetCurrentAnimatorStateInfo(0).IsName("standing")
-						|| animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Walk"))
+						if(anim.GetCurrentAnimatorStateInfo(0).IsName("standing")
+						|| anim.GetCurrentAnimatorStateInfo(0).IsName("Walk"))
 						{
 							transform.position = pos;
 						}
@@ -242,7 +242,7 @@ public class Suit_Black_IA : MonoBehaviour
 					// attack.
 					if (timeNextAction == 0.0f)
 					{
-						animPlayer.SetTrigger("Punch");
+						anim.SetTrigger("Punch");
 					}
 					timeNextAction += Time.deltaTime;
 					// After 1.2 seconds the enemy returns to wandering with a fresh wander timer,

@@ -7,7 +7,7 @@ using UnityEngine;
 public class Suit_Purple_IA : MonoBehaviour
 {	
 	private GameObject player;
-	private Animator animPlayer;
+	private Animator anim;
 	public GameObject controlador;
 	private SpriteRenderer spriteRenderer;
 	private ControlNivel cNivel;
@@ -40,7 +40,7 @@ public class Suit_Purple_IA : MonoBehaviour
 	void Start () 
 	{
 		player = GameObject.FindGameObjectWithTag("Player");
-		animPlayer   = gameObject.GetComponent<Animator>();
+		anim = gameObject.GetComponent<Animator>();
 		spriteRenderer = GetComponent<SpriteRenderer>();
 		cNivel         = controlador.GetComponent<ControlNivel>();
 		siguienteGolpe = Random.Range(minTimeDaño, maxTimeDaño);
@@ -69,7 +69,7 @@ public class Suit_Purple_IA : MonoBehaviour
 		{
 			walk = false;
 		}
-		animPlayer.SetBool("Walk", walk);
+		anim.SetBool("Walk", walk);
 	}
 	void MaquinaDeEstados ()
 	{
@@ -86,16 +86,16 @@ public class Suit_Purple_IA : MonoBehaviour
 				else
 				{
 					siguienteGolpe = Random.Range(minTimeDaño, maxTimeDaño);
-					if (animPlayer.GetCurrentAnimatorStateInfo(0).IsName("standing"))
+					if (anim.GetCurrentAnimatorStateInfo(0).IsName("standing"))
 					{
 						// Even chance of kick or punch.
 						if (Random.value < 0.5)
 						{
-							animPlayer.SetTrigger("Kick");
+							anim.SetTrigger("Kick");
 						}
 						else
 						{
-							animPlayer.SetTrigger("Punch");
+							anim.SetTrigger("Punch");
 						}
 					}
 				}
@@ -110,8 +110,8 @@ public class Suit_Purple_IA : MonoBehaviour
 					if (movimientopermitido > esperaMovimiento)
 					{
 						walk = true;
-						animPlayer.ResetTrigger("Fall");
-						animPlayer.SetBool("Backwards", false);
+						anim.ResetTrigger("Fall");
+						anim.SetBool("Backwards", false);
 					}
 					else
 					{
@@ -126,8 +126,8 @@ public class Suit_Purple_IA : MonoBehaviour
 					movimientopermitido = 0f;
 				}
 				
-				if (animPlayer.GetCurrentAnimatorStateInfo(0).IsName("standing")
-				|| animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Walk"))
+				if (anim.GetCurrentAnimatorStateInfo(0).IsName("standing")
+				|| anim.GetCurrentAnimatorStateInfo(0).IsName("Walk"))
 				{
 					if (walk)
 					{
@@ -181,8 +181,8 @@ public class Suit_Purple_IA : MonoBehaviour
 			case 1:
 				if(timeNextAction <= 0.0f)
 				{
-					animPlayer.ResetTrigger("Fall");
-					animPlayer.ResetTrigger("Danno");
+					anim.ResetTrigger("Fall");
+					anim.ResetTrigger("Danno");
 					// Phases here last 1 to 3 seconds.
 					timeNextAction = Random.Range(1f, 3f);
 					stanby = !stanby;
@@ -241,28 +241,28 @@ public class Suit_Purple_IA : MonoBehaviour
 					{
 						if(player.transform.position.x > transform.position.x)
 						{
-							animPlayer.SetBool("Backwards", true);
+							anim.SetBool("Backwards", true);
 						}
 						else
 						{
-							animPlayer.SetBool("Backwards", false);
+							anim.SetBool("Backwards", false);
 						}
 					}
 					if (x>0)
 					{
 						if(player.transform.position.x < transform.position.x)
 						{
-							animPlayer.SetBool("Backwards", true);
+							anim.SetBool("Backwards", true);
 						}
 						else
 						{
-							animPlayer.SetBool("Backwards", false);
+							anim.SetBool("Backwards", false);
 						}
 					}
 					Vector3 moveDir = (Vector3.right * x + Vector3.up * y) * runSpeed * Time.deltaTime;
-					if (animPlayer.GetCurrentAnimatorStateInfo(0).IsName("standing")
-					|| animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Walk")
-					|| animPlayer.GetCurrentAnimatorStateInfo(0).IsName("WalkB"))
+					if (anim.GetCurrentAnimatorStateInfo(0).IsName("standing")
+					|| anim.GetCurrentAnimatorStateInfo(0).IsName("Walk")
+					|| anim.GetCurrentAnimatorStateInfo(0).IsName("WalkB"))
 					{
 						transform.position += moveDir;
 						Debug.Log("Walking");
@@ -284,15 +284,15 @@ public class Suit_Purple_IA : MonoBehaviour
 						{
 							walk = true;
 							timeNextAction = 0.0f;
-							animPlayer.SetBool("Backwards", false);
+							anim.SetBool("Backwards", false);
 						}
 						else
 						{
 							walk = false;
 							punchit = true;	
 						}
-						if(animPlayer.GetCurrentAnimatorStateInfo(0).IsName("standing")
-						|| animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Walk"))
+						if(anim.GetCurrentAnimatorStateInfo(0).IsName("standing")
+						|| anim.GetCurrentAnimatorStateInfo(0).IsName("Walk"))
 						{
 							transform.position = pos;
 						}
@@ -304,15 +304,15 @@ public class Suit_Purple_IA : MonoBehaviour
 						{
 							walk = true;
 							timeNextAction = 0.0f;
-							animPlayer.SetBool("Backwards", false);
+							anim.SetBool("Backwards", false);
 						}
 						else
 						{
 							walk = false;
 							punchit = true;
 						}
-						if(animPlayer.GetCurrentAnimatorStateInfo(0).IsName("standing")
-						|| animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Walk"))
+						if(anim.GetCurrentAnimatorStateInfo(0).IsName("standing")
+						|| anim.GetCurrentAnimatorStateInfo(0).IsName("Walk"))
 						{
 							transform.position = pos;
 						}
@@ -325,7 +325,7 @@ public class Suit_Purple_IA : MonoBehaviour
 					// frame.
 					if (timeNextAction == 0.0f)
 					{
-						animPlayer.SetTrigger("Punch");
+						anim.SetTrigger("Punch");
 					}
 					timeNextAction += Time.deltaTime;
 					if (timeNextAction > 1.2f)

@@ -10,7 +10,7 @@ public class Suit_Yellow_IA : MonoBehaviour
 	private float cambiarComportamiento = 0.0f;
 	private float tiempoCambioComportamiento = 5.0f;
 	
-	private Animator animPlayer;
+	private Animator anim;
 	private GameObject player;
 	public GameObject controlador;
 	
@@ -36,7 +36,7 @@ public class Suit_Yellow_IA : MonoBehaviour
 	void Start () 
 	{
 		player       = GameObject.FindGameObjectWithTag("Player");
-		animPlayer   = gameObject.GetComponent<Animator>();
+		anim         = gameObject.GetComponent<Animator>();
 		spriteRenderer = GetComponent<SpriteRenderer>();
 		cNivel         = controlador.GetComponent<ControlNivel>();
 		siguienteGolpe = Random.Range(minTimeDaño, maxTimeDaño);
@@ -65,7 +65,7 @@ public class Suit_Yellow_IA : MonoBehaviour
 		{
 			walk = false;
 		}
-		animPlayer.SetBool("Walk", walk);
+		anim.SetBool("Walk", walk);
 	}
 	void MaquinaDeEstados ()
 	{
@@ -76,8 +76,8 @@ public class Suit_Yellow_IA : MonoBehaviour
 				
 				if(timeNextAction <= 0.0f)
 				{
-					animPlayer.ResetTrigger("Fall");
-					animPlayer.ResetTrigger("Danno");
+					anim.ResetTrigger("Fall");
+					anim.ResetTrigger("Danno");
 					// Shorter phases make this enemy change direction more often.
 					timeNextAction = Random.Range(1f, 2f);
 					stanby = !stanby;
@@ -136,28 +136,28 @@ public class Suit_Yellow_IA : MonoBehaviour
 					{
 						if(player.transform.position.x > transform.position.x)
 						{
-							animPlayer.SetBool("Backwards", true);
+							anim.SetBool("Backwards", true);
 						}
 						else
 						{
-							animPlayer.SetBool("Backwards", false);
+							anim.SetBool("Backwards", false);
 						}
 					}
 					if (x>0)
 					{
 						if(player.transform.position.x < transform.position.x)
 						{
-							animPlayer.SetBool("Backwards", true);
+							anim.SetBool("Backwards", true);
 						}
 						else
 						{
-							animPlayer.SetBool("Backwards", false);
+							anim.SetBool("Backwards", false);
 						}
 					}
 					Vector3 moveDir = (Vector3.right * x + Vector3.up * y) * runSpeed * Time.deltaTime;
-					if (animPlayer.GetCurrentAnimatorStateInfo(0).IsName("standing")
-					|| animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Walk")
-					|| animPlayer.GetCurrentAnimatorStateInfo(0).IsName("WalkB"))
+					if (anim.GetCurrentAnimatorStateInfo(0).IsName("standing")
+					|| anim.GetCurrentAnimatorStateInfo(0).IsName("Walk")
+					|| anim.GetCurrentAnimatorStateInfo(0).IsName("WalkB"))
 					{
 						transform.position += moveDir;
 					}
@@ -179,15 +179,15 @@ public class Suit_Yellow_IA : MonoBehaviour
 						{
 							walk = true;
 							timeNextAction = 0.0f;
-							animPlayer.SetBool("Backwards", false);
+							anim.SetBool("Backwards", false);
 						}
 						else
 						{
 							walk = false;
 							punchit = true;	
 						}
-						if(animPlayer.GetCurrentAnimatorStateInfo(0).IsName("standing")
-						|| animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Walk"))
+						if(anim.GetCurrentAnimatorStateInfo(0).IsName("standing")
+						|| anim.GetCurrentAnimatorStateInfo(0).IsName("Walk"))
 						{
 							transform.position = pos;
 						}
@@ -199,15 +199,15 @@ public class Suit_Yellow_IA : MonoBehaviour
 						{
 							walk = true;
 							timeNextAction = 0.0f;
-							animPlayer.SetBool("Backwards", false);
+							anim.SetBool("Backwards", false);
 						}
 						else
 						{
 							walk = false;
 							punchit = true;
 						}
-						if(animPlayer.GetCurrentAnimatorStateInfo(0).IsName("standing")
-						|| animPlayer.GetCurrentAnimatorStateInfo(0).IsName("Walk"))
+						if(anim.GetCurrentAnimatorStateInfo(0).IsName("standing")
+						|| anim.GetCurrentAnimatorStateInfo(0).IsName("Walk"))
 						{
 							transform.position = pos;
 						}
@@ -222,11 +222,11 @@ public class Suit_Yellow_IA : MonoBehaviour
 					{
 						if (Random.value < 0.5)
 						{
-							animPlayer.SetTrigger("Kick");
+							anim.SetTrigger("Kick");
 						}
 						else
 						{
-							animPlayer.SetTrigger("Punch");
+							anim.SetTrigger("Punch");
 						}
 					}
 					timeNextAction += Time.deltaTime;
