@@ -43,8 +43,8 @@ public class PlayerControl : MonoBehaviour
     private int resetTriggers;
     private bool attack;
     private GameObject Joystick;
-    private float ejemplo;
-    private float buttonup;
+    private float tapDelta;
+    private float tapTime;
     private bool buttondown;
     private int tapCount;
     private bool run;
@@ -88,9 +88,9 @@ public class PlayerControl : MonoBehaviour
         energy = 0f;
     }
 
-    public void GetJoystick(GameObject JoysSup)
+    public void GetJoystick(GameObject joystick)
     {
-        this.Joystick = JoysSup;
+        this.Joystick = joystick;
     }
 
     private void SetTotalLife()
@@ -134,14 +134,14 @@ public class PlayerControl : MonoBehaviour
         // Check if the dobble click is activated
         if (buttondown)
         {
-            buttonup += Time.deltaTime;
-            // buttonup counts seconds since the first horizontal tap. A lone tap that gets no
+            tapTime += Time.deltaTime;
+            // tapTime counts seconds since the first horizontal tap. A lone tap that gets no
             // second one within 6 seconds is dropped, and run is cleared.
-            if (buttonup > 6 && tapCount == 1)
+            if (tapTime > 6 && tapCount == 1)
             {
                 tapCount = 0;
                 buttondown = false;
-                buttonup = 0;
+                tapTime = 0;
                 run = false;
             }
         }
@@ -214,9 +214,9 @@ public class PlayerControl : MonoBehaviour
                 tapCount++;
                 Debug.Log("TapCount = " + tapCount);
                 buttondown = true;
-                // A second tap starts running only if buttonup, minus the frame delta stored in
-                // ejemplo at the previous tap, is under 0.65 seconds.
-                if (tapCount == 2 && (buttonup - ejemplo) < 0.65)
+                // A second tap starts running only if tapTime, minus the frame delta stored in
+                // tapDelta at the previous tap, is under 0.65 seconds.
+                if (tapCount == 2 && (tapTime - tapDelta) < 0.65)
                 {
                     run = true;
                     // Doubling is capped. With maxSpeed 4, a normal 4 becomes 8. After a jump, 4.8
@@ -227,15 +227,15 @@ public class PlayerControl : MonoBehaviour
                         runSpeed = maxSpeed * 2;
                     }
                 }
-                // ejemplo holds the frame duration at the tap, not a timestamp.
-                ejemplo = Time.deltaTime;
+                // tapDelta holds the frame duration at the tap, not a timestamp.
+                tapDelta = Time.deltaTime;
             }
             // Releasing the key after a double tap ends the run and clears the tap state.
             if (Input.GetButtonUp("Horizontal") && tapCount > 1)
             {
                 tapCount = 0;
                 buttondown = false;
-                buttonup = 0f;
+                tapTime = 0f;
                 run = false;
             }
         }
@@ -374,18 +374,18 @@ public class PlayerControl : MonoBehaviour
             {
                 attack = false; // Not able to attack until finish the jump
                 // More intensity of movement depending on the position of the jumpForce
-                float pp = 0f;
+                float incrementoJ = 0f;
                 // Jump arc: with decreaseJump 0.95, upward speed shrinks by 0.95 per step. Once
                 // inside ±limit it turns to -limit, then grows by 0.97 / 0.95 ≈ 1.021 per step.
-                if (j > limiteSuperiorSalto) { pp = decreaseJump; }
+                if (j > limiteSuperiorSalto) { incrementoJ = decreaseJump; }
                 if (j < limiteSuperiorSalto && j > -limiteSuperiorSalto)
                 {
                     j = -limiteSuperiorSalto;
                     jumpEnd = true; // Animation of the end in the jump
                 }
                 // This runs after the snap, so the snapped value is also scaled in the same step.
-                if (j <= limiteSuperiorSalto) { pp = 0.97f / decreaseJump; }
-                j = j * pp;
+                if (j <= limiteSuperiorSalto) { incrementoJ = 0.97f / decreaseJump; }
+                j = j * incrementoJ;
             }
 
             // Left and Right Buttons

@@ -19,9 +19,9 @@ public class PlayerMotorcycleControl : MonoBehaviour {
         anim = GetComponent<Animator>();
     }
 
-    public void GetJoystick(GameObject JoysSup)
+    public void GetJoystick(GameObject joystick)
     {
-        this.Joystick = JoysSup;
+        this.Joystick = joystick;
     }
 
     void Update()
