@@ -35,8 +35,8 @@ public class BulletTruckControl : MonoBehaviour {
 			}
 		}
 
-		var quateralmento = Quaternion.LookRotation (player.transform.position - transform.position, transform.TransformDirection (Vector3.up));
-		transform.rotation = new Quaternion (0, 0, quateralmento.z, quateralmento.w);
+		var lookRotation = Quaternion.LookRotation (player.transform.position - transform.position, transform.TransformDirection (Vector3.up));
+		transform.rotation = new Quaternion (0, 0, lookRotation.z, lookRotation.w);
 
 		// The direction is fixed at spawn, so the shot does not follow the rider.
 		movementVector = (player.transform.position - this.transform.position).normalized;

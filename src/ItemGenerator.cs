@@ -17,7 +17,7 @@ public class ItemGenerator : MonoBehaviour {
 	int golpes;
 	Animator anim;
 	int itemsGenerados;
-	bool destructioncount;
+	bool destructionStarted;
 	float contadorDestruccion;
 	SpriteRenderer renderer;
 	int framesParpadear;
@@ -45,7 +45,7 @@ public class ItemGenerator : MonoBehaviour {
 		renderer.sortingOrder = GetSortingOrder ();
 
 		// Blinks every 6 frames and removes the object after 2.5 seconds.
-		if (destructioncount == true) {
+		if (destructionStarted == true) {
 			contadorDestruccion += Time.deltaTime;
 			framesParpadear++;
 			if (framesParpadear == 6) {
@@ -147,7 +147,7 @@ public class ItemGenerator : MonoBehaviour {
 	}
 
 	public void Startdestruct(){
-		destructioncount = true;
+		destructionStarted = true;
 	}
 
 	public bool GolpeValido(){
